@@ -1,0 +1,77 @@
+using ATAS.DataFeedsCore;
+using ATAS.Indicators;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Fenrero.Atas.Tests;
+
+internal static class Replay
+{
+	public static readonly DateTime Open = new(2026, 3, 2, 14, 30, 0, DateTimeKind.Utc);
+
+	public static T Create<T>(string account = "Replay", string code = "ES") where T : GBAtasStrategy, new() => new()
+	{
+		EnableReplayOrders = true,
+		Portfolio = new Portfolio { AccountID = account, Balance = 100000 },
+		Security = new Security { Code = code, TickCost = 12.5m },
+		InstrumentInfo = new InstrumentInfo { TickSize = 0.25m }
+	};
+
+	public static string Run(GBAtasStrategy strategy, IEnumerable<IndicatorCandle> candles, int history = 0, Func<bool>? until = null)
+	{
+		var output = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			strategy.Load(candles.Take(history));
+			strategy.Start();
+			foreach (var candle in candles.Skip(history).TakeWhile(_ => until?.Invoke() != true))
+				strategy.Add(candle);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	public static List<IndicatorCandle> Candles(IEnumerable<double> closes, DateTime? start = null, Func<int, double>? delta = null)
+	{
+		var list = new List<IndicatorCandle>();
+		foreach (var close in closes)
+		{
+			var open = list.Count == 0 ? (decimal)close : list[^1].Close;
+			var time = (start ?? Open).AddMinutes(list.Count);
+			var flow = (decimal)(delta?.Invoke(list.Count) ?? 0);
+			list.Add(new IndicatorCandle
+			{
+				Time = time, LastTime = time.AddSeconds(59), Open = open, Close = (decimal)close,
+				High = Math.Max(open, (decimal)close) + 0.25m, Low = Math.Min(open, (decimal)close) - 0.25m,
+				Volume = 100, Bid = 50 - flow / 2, Ask = 50 + flow / 2
+			});
+		}
+		return list;
+	}
+
+	public static IEnumerable<double> Wave(int count, double amplitude, double period, double level = 5000) =>
+		Enumerable.Range(0, count).Select(i => Math.Round((level + amplitude * Math.Sin(i * 2 * Math.PI / period)) * 4) / 4);
+
+	public static List<IndicatorCandle> Legs(DateTime start, params (int Count, double Step, double Delta)[] legs)
+	{
+		var closes = new List<double>();
+		var deltas = new List<double>();
+		var price = 5000.0;
+		foreach (var (count, step, delta) in legs)
+			for (var i = 0; i < count; i++)
+			{
+				price += step;
+				closes.Add(price + closes.Count % 2 * 0.25);
+				deltas.Add(delta + closes.Count % 3 * 3 - 3);
+			}
+		return Candles(closes, start, i => deltas[i]);
+	}
+
+	public static List<Order> Fills(this GBAtasStrategy strategy) =>
+		strategy.TradingManager.Orders.Where(order => order.Status() == OrderStatus.Filled).ToList();
+}
