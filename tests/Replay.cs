@@ -1,3 +1,4 @@
+using System.Globalization;
 using ATAS.DataFeedsCore;
 using ATAS.Indicators;
 
@@ -16,6 +17,16 @@ internal static class Replay
 		Security = new Security { Code = code, TickCost = 12.5m },
 		InstrumentInfo = new InstrumentInfo { TickSize = 0.25m }
 	};
+
+	public static T With<T>(this T strategy, string settings) where T : GBAtasStrategy
+	{
+		foreach (var pair in settings.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(pair => pair.Split('=')))
+		{
+			var property = typeof(T).GetProperty(pair[0])!;
+			property.SetValue(strategy, Convert.ChangeType(pair[1], property.PropertyType, CultureInfo.InvariantCulture));
+		}
+		return strategy;
+	}
 
 	public static string Run(GBAtasStrategy strategy, IEnumerable<IndicatorCandle> candles, int history = 0, Func<bool>? until = null)
 	{

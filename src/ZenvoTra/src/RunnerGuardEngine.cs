@@ -148,9 +148,9 @@ public sealed class RunnerGuardEngine : IEngine
             var percent = c.B("UseAtrPercentAdaptiveStep")
                 ? M.Clamp(M.Last(ind.Atr) / e.Price * 100 * c.N("AtrPercentStepFactor"), c.N("MinAdaptiveTrailStepPercent"), c.N("MaxAdaptiveTrailStepPercent"))
                 : c.N("TrailStepPercent");
-            double step = e.Price * percent / 100, stepped = p.Stop;
-            while (step > 0 && d * (e.Price - p.StepReference) >= step) { p.StepReference += d * step; stepped += d * step; }
-            result = M.Tight(d, result, stepped);
+            var step = e.Price * percent / 100;
+            while (step > 0 && d * (e.Price - p.StepReference) >= step) p.StepReference += d * step;
+            result = M.Tight(d, result, p.StepReference - d * p.Plan.EntryRiskUnit);
         }
         if (c.B("UseEmaSoftExit") && p.LastProtectionBar != last.Time)
         {
