@@ -5,7 +5,7 @@ namespace Fenrero.Atas.Tests;
 
 public class EmaVwapTests
 {
-	private static readonly List<ATAS.Indicators.IndicatorCandle> Crosses = Replay.Candles(Replay.Wave(70, 10, 40));
+	internal static readonly List<ATAS.Indicators.IndicatorCandle> Crosses = Replay.Candles(Replay.Wave(70, 10, 40));
 
 	[Fact]
 	public void CrossesEnterLongThenShortAndCloseEachBackToFlat()
