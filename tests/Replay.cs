@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 using ATAS.DataFeedsCore;
 using ATAS.Indicators;
 
@@ -10,19 +11,23 @@ internal static class Replay
 {
 	public static readonly DateTime Open = new(2026, 3, 2, 14, 30, 0, DateTimeKind.Utc);
 
-	public static T Create<T>(string account = "Replay", string code = "ES") where T : GBAtasStrategy, new() => new()
+	public static T Create<T>(string account = "Replay", string code = "ES") where T : GBAtasStrategy => (T)Create(typeof(T).Name, account, code);
+
+	public static GBAtasStrategy Create(string name, string account = "Replay", string code = "ES")
 	{
-		EnableReplayOrders = true,
-		Portfolio = new Portfolio { AccountID = account, Balance = 100000 },
-		Security = new Security { Code = code, TickCost = 12.5m },
-		InstrumentInfo = new InstrumentInfo { TickSize = 0.25m }
-	};
+		var strategy = (GBAtasStrategy)Activator.CreateInstance(typeof(GBAtasStrategy).Assembly.GetTypes().Single(type => type.Name == name))!;
+		strategy.EnableReplayOrders = true;
+		strategy.Portfolio = new Portfolio { AccountID = account, Balance = 100000 };
+		strategy.Security = new Security { Code = code, TickCost = 12.5m };
+		strategy.InstrumentInfo = new InstrumentInfo { TickSize = 0.25m };
+		return strategy;
+	}
 
 	public static T With<T>(this T strategy, string settings) where T : GBAtasStrategy
 	{
 		foreach (var pair in settings.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(pair => pair.Split('=')))
 		{
-			var property = typeof(T).GetProperty(pair[0])!;
+			var property = strategy.GetType().GetProperty(pair[0])!;
 			property.SetValue(strategy, Convert.ChangeType(pair[1], property.PropertyType, CultureInfo.InvariantCulture));
 		}
 		return strategy;
@@ -46,6 +51,27 @@ internal static class Replay
 		}
 		return output.ToString();
 	}
+
+	public static (string Log, int Index) Entry(GBAtasStrategy strategy, List<IndicatorCandle> candles, int history = 0, bool whole = false)
+	{
+		var index = -1;
+		var log = Run(strategy, candles, history, () =>
+		{
+			if (index < 0 && strategy.TradingManager.Orders.Count > 0) index = strategy.CurrentBar - 1;
+			return index >= 0 && !whole;
+		});
+		return (log, index);
+	}
+
+	public static double Logged(string log, string name) =>
+		double.Parse(Regex.Match(log, name + @" ([-\d.E]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+
+	public static List<string> Exits(string log) => Regex.Matches(log, @"Replay exit \| (\w+)").Select(match => match.Groups[1].Value).ToList();
+
+	public static List<ZenvoTra.Bar> Bars(IEnumerable<IndicatorCandle> candles) => candles.Select(c => new ZenvoTra.Bar
+	{
+		Time = c.Time, Open = (double)c.Open, High = (double)c.High, Low = (double)c.Low, Close = (double)c.Close, Volume = (double)c.Volume, Delta = (double)c.Delta
+	}).ToList();
 
 	public static List<IndicatorCandle> Candles(IEnumerable<double> closes, DateTime? start = null, Func<int, double>? delta = null)
 	{
@@ -77,7 +103,7 @@ internal static class Replay
 			for (var i = 0; i < count; i++)
 			{
 				price += step;
-				closes.Add(price + closes.Count % 2 * 0.25);
+				closes.Add(Math.Round(price * 4) / 4 + closes.Count % 2 * 0.25);
 				deltas.Add(delta + closes.Count % 3 * 3 - 3);
 			}
 		return Candles(closes, start, i => deltas[i]);

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Text.RegularExpressions;
 using ATAS.DataFeedsCore;
 using ATAS.Indicators;
@@ -20,18 +19,9 @@ public class RunnerGuardTests
 	{
 		var strategy = Replay.Create<GBRunnerGuard>(code: code).With(settings);
 		strategy.Portfolio!.Balance = balance;
-		var index = -1;
-		var log = Replay.Run(strategy, candles, history, () =>
-		{
-			if (index < 0 && strategy.TradingManager.Orders.Count > 0) index = strategy.CurrentBar - 1;
-			return index >= 0 && !whole;
-		});
-		var closed = candles.Take(index).Select(c => new ZenvoTra.Bar
-		{
-			Time = c.Time, Open = (double)c.Open, High = (double)c.High, Low = (double)c.Low, Close = (double)c.Close, Volume = (double)c.Volume, Delta = (double)c.Delta
-		}).ToList();
-		var stop = double.Parse(Regex.Match(log, @"stop ([-\d.E]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-		return new(strategy, log, index, closed[^1].Close, stop, ZenvoTra.M.Ind(closed, 14, 8));
+		var (log, index) = Replay.Entry(strategy, candles, history, whole);
+		var closed = Replay.Bars(candles.Take(index));
+		return new(strategy, log, index, closed[^1].Close, Replay.Logged(log, "stop"), ZenvoTra.M.Ind(closed, 14, 8));
 	}
 
 	[Theory]
@@ -167,6 +157,6 @@ public class RunnerGuardTests
 		var candles = Replay.Legs(Replay.Open, [(60, -0.5, -5), (4, 3, 60), .. legs[path]]);
 		var log = Replay.Run(Replay.Create<GBRunnerGuard>().With("UseInverseAtrRisk=false;UseContextRiskScaling=false;AtrMultiplier=6;UsePercentStepTrail=false;" + settings), candles);
 		Assert.Contains("GBRunnerGuard long", log);
-		Assert.Equal(reason, Regex.Match(log, @"Replay exit \| (\w+)").Groups[1].Value is { Length: > 0 } found ? found : null);
+		Assert.Equal(reason, Replay.Exits(log).FirstOrDefault());
 	}
 }
