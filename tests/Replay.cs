@@ -33,17 +33,22 @@ internal static class Replay
 		return strategy;
 	}
 
-	public static string Run(GBAtasStrategy strategy, IEnumerable<IndicatorCandle> candles, int history = 0, Func<bool>? until = null)
+	public static string Run(GBAtasStrategy strategy, IEnumerable<IndicatorCandle> candles, int history = 0, Func<bool>? until = null) => Capture(() =>
+	{
+		strategy.Load(candles.Take(history));
+		strategy.Start();
+		foreach (var candle in candles.Skip(history).TakeWhile(_ => until?.Invoke() != true))
+			strategy.Add(candle);
+	});
+
+	public static string Capture(Action run)
 	{
 		var output = new StringWriter();
 		var console = Console.Out;
 		Console.SetOut(output);
 		try
 		{
-			strategy.Load(candles.Take(history));
-			strategy.Start();
-			foreach (var candle in candles.Skip(history).TakeWhile(_ => until?.Invoke() != true))
-				strategy.Add(candle);
+			run();
 		}
 		finally
 		{
