@@ -13,6 +13,9 @@ public class BridgeTests
 	internal static void UseTemporaryApplicationData() =>
 		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("fenrero").FullName);
 
+	private static bool Published(string body) =>
+		body.Contains("\"instrument\":\"MES\"") && body.Contains("\"strategy\":\"GBEmaVwap\"") && body.Contains("\"side\":\"Buy\"");
+
 	private static async Task<List<(string? Authorization, string Body)>> Listen(string? path, Action run)
 	{
 		var free = new TcpListener(IPAddress.Loopback, 0);
@@ -31,7 +34,7 @@ public class BridgeTests
 		try
 		{
 			run();
-			while (DateTime.UtcNow < stop && !received.Any(post => post.Item2.Contains("\"side\"")))
+			while (DateTime.UtcNow < stop && !received.Any(post => Published(post.Item2)))
 			{
 				var next = listener.GetContextAsync();
 				if (await Task.WhenAny(next, Task.Delay(stop - DateTime.UtcNow)) != next) break;
@@ -51,11 +54,11 @@ public class BridgeTests
 	[Fact]
 	public async Task PublishesTheSnapshotWithTokenStrategyAndSignal()
 	{
-		var strategy = Replay.Create<GBEmaVwap>();
+		var strategy = Replay.Create<GBEmaVwap>(code: "MES");
 		var received = await Listen("/api/atas/bridge", () => Replay.Run(strategy, EmaVwapTests.Crosses));
 		strategy.Dispose();
 		Assert.All(received, post => Assert.Equal("Bearer " + new string('a', 64), post.Authorization));
-		Assert.Contains(received, post => post.Body.Contains("\"strategy\":\"GBEmaVwap\"") && post.Body.Contains("\"side\":\"Buy\""));
+		Assert.Contains(received, post => Published(post.Body));
 	}
 
 	[Theory]
