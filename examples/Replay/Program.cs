@@ -74,13 +74,13 @@ strategy.Load([]);
 try
 {
 	strategy.Start();
+	foreach (var candle in candles)
+		strategy.Add(candle);
 }
-catch (ArgumentException error)
+catch (Exception error) when (error is ArgumentException or FormatException)
 {
-	return Fail($"{type.Name} did not start: {error.Message}");
+	return Fail($"{type.Name} stopped on an error: {error.Message}");
 }
-foreach (var candle in candles)
-	strategy.Add(candle);
 Thread.Sleep(TimeSpan.FromSeconds(2));
 strategy.Stop();
 strategy.Dispose();
