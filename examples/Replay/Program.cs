@@ -41,8 +41,7 @@ for (var i = 2; i < args.Length; i++)
 		return Fail($"Unknown setting: {args[i]}");
 	try
 	{
-		var target = property.PropertyType;
-		property.SetValue(strategy, target.IsEnum ? Enum.Parse(target, pair[1], true) : Convert.ChangeType(pair[1], target, CultureInfo.InvariantCulture));
+		property.SetValue(strategy, Convert.ChangeType(pair[1], property.PropertyType, CultureInfo.InvariantCulture));
 	}
 	catch (Exception error) when (error is FormatException or InvalidCastException or OverflowException or ArgumentException)
 	{

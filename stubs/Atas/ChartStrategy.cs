@@ -91,7 +91,6 @@ public abstract class ChartStrategy : IDisposable
 		}
 		CurrentPosition += signed;
 		TradingManager.Position.Volume = CurrentPosition;
-		TradingManager.Position.AveragePrice = AveragePrice;
 		order.Unfilled = 0;
 		order.FillPrice = price;
 		order.State = OrderStates.Done;

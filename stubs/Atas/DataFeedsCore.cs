@@ -50,7 +50,6 @@ public static class OrderExtensions
 public sealed class Position
 {
 	public decimal Volume { get; set; }
-	public decimal AveragePrice { get; set; }
 }
 
 public sealed class TradingManager
