@@ -87,7 +87,7 @@ namespace ZenvoTra
             while(value<target&&(pi>0||ti<prices.Count-1)){double above=ti<prices.Count-1?profile[prices[ti+1]]:-1,below=pi>0?profile[prices[pi-1]]:-1;
             if(above>=below)value+=profile[prices[++ti]];else value+=profile[prices[--pi]];}
             zones.RemoveAll(z=>z.Profile);
-            Add(poc-e.Tick,poc+e.Tick,M.Last(bars).Close<poc,total,true,absolute,c,e.Tick);
+            Add(poc-e.Tick,poc+e.Tick,M.Last(bars).Close>poc,total,true,absolute,c,e.Tick);
             Add(prices[ti]-e.Tick,prices[ti]+e.Tick,false,total*.5,true,absolute,c,e.Tick);
             Add(prices[pi]-e.Tick,prices[pi]+e.Tick,true,total*.5,true,absolute,c,e.Tick);
         }

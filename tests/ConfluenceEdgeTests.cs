@@ -31,6 +31,7 @@ public class ConfluenceEdgeTests
 	[InlineData(20, 1, -20, "RequireDivergenceOrSweep=false", 0)]
 	[InlineData(20, 1, -20, "", 0)]
 	[InlineData(20, 1, -20, "RequireDivergenceOrSweep=false;ConfluenceThreshold=40", 1)]
+	[InlineData(20, 1, -20, "RequireDivergenceOrSweep=false;ConfluenceThreshold=70", 0)]
 	[InlineData(17, 1, 20, "", 0)]
 	[InlineData(20, 0.25, 20, "", 0)]
 	[InlineData(20, 1, 20, "BlackoutWindowsUtc=2026-03-02T14:00Z/2026-03-02T15:00Z", 0)]
