@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace ZenvoTra;
 
-/// <summary>Native Markov/CRT ports.</summary>
+/// <summary>Markov and CRT seed signals traded in the session flows.</summary>
 public sealed class MeeksEngine : IEngine
 {
     private static readonly string[] Names = ["Asia","London","PreMarket","EarlyScalp","Orb","Midday","Afternoon","PowerHour"];
@@ -92,11 +92,11 @@ public sealed class MeeksEngine : IEngine
     }
     private int WindowFlow(int minute, Flow[] flows)
     {
-        for (int i=0;i<8;i++) if (flows[i].Enabled && M.Window(minute,Windows[i,0],Windows[i,1])) return i;
+        for (int i=0;i<Names.Length;i++) if (flows[i].Enabled && M.Window(minute,Windows[i,0],Windows[i,1])) return i;
         return -1;
     }
-    private double[] realized = new double[8];
-    private bool[] locked = new bool[8];
+    private double[] realized = new double[Names.Length];
+    private bool[] locked = new bool[Names.Length];
     private DateTime lastBar;
     private DateTime day;
     private bool globalLocked, protectiveBlock, longArmed, shortArmed, flatArmed, configuredActive;
@@ -201,25 +201,25 @@ public sealed class MeeksEngine : IEngine
         Flow[] flows=Flows(c);
         if (day!=ct.Day)
         {
-            day=ct.Day; realized=new double[8]; locked=new bool[8]; globalLocked=false; previousDirection=0; protectiveBlock=false;
+            day=ct.Day; realized=new double[Names.Length]; locked=new bool[Names.Length]; globalLocked=false; previousDirection=0; protectiveBlock=false;
         }
         int actionable=WindowFlow(ct.Minute,flows);
-        var long0=flows.FirstOrDefault(f=>f.Enabled && f.Long.Enabled && f.Days.Contains(ct.Dow.ToString()) && M.Window(ct.Minute,f.Long.Start,f.Long.End));
-        var short0=flows.FirstOrDefault(f=>f.Enabled && f.Short.Enabled && f.Days.Contains(ct.Dow.ToString()) && M.Window(ct.Minute,f.Short.Start,f.Short.End));
+        var longCandidate=flows.FirstOrDefault(f=>f.Enabled && f.Long.Enabled && f.Days.Contains(ct.Dow.ToString()) && M.Window(ct.Minute,f.Long.Start,f.Long.End));
+        var shortCandidate=flows.FirstOrDefault(f=>f.Enabled && f.Short.Enabled && f.Days.Contains(ct.Dow.ToString()) && M.Window(ct.Minute,f.Short.Start,f.Short.End));
         SeedSpec spec=flows[e.Position!=null?e.Position.Plan.FlowIndex:actionable>=0?actionable:0].Seed;
         int direction=spec.Engine=="MARKOV"
             ? Markov(e.Bars,spec,actionable,ct,flows)
-            : Crt(e.Bars,spec,actionable,ct,long0!=null,short0!=null,e.Tick,e.Offset);
+            : Crt(e.Bars,spec,actionable,ct,longCandidate!=null,shortCandidate!=null,e.Tick,e.Offset);
         if (spec.Engine!="CRT") crt=new CrtState();
         signals=[direction,signals[0],signals[1]];
         int delayed=signals[spec.Delay];
         lastDirection=delayed; lastWindow=actionable;
-        if (longFlow != (long0?.Index ?? -1L)) longArmed=false;
-        if (shortFlow != (short0?.Index ?? -1L)) shortArmed=false;
+        if (longFlow != (longCandidate?.Index ?? -1L)) longArmed=false;
+        if (shortFlow != (shortCandidate?.Index ?? -1L)) shortArmed=false;
         if (delayed == 0)
         {
-            if (long0!=null) longArmed=true;
-            if (short0!=null) shortArmed=true;
+            if (longCandidate!=null) longArmed=true;
+            if (shortCandidate!=null) shortArmed=true;
             flatArmed=true;
             if (actionable>=0 && flows[actionable].Same && flows[actionable].BlockProtective)
             {
@@ -227,14 +227,14 @@ public sealed class MeeksEngine : IEngine
                 previousDirection=0;
             }
         }
-        else if (!configuredActive && (long0!=null || short0!=null)) flatArmed=false;
-        longFlow=long0?.Index??-1; shortFlow=short0?.Index??-1; configuredActive=long0!=null||short0!=null;
+        else if (!configuredActive && (longCandidate!=null || shortCandidate!=null)) flatArmed=false;
+        longFlow=longCandidate?.Index??-1; shortFlow=shortCandidate?.Index??-1; configuredActive=longCandidate!=null||shortCandidate!=null;
         double size=c.B("EnablePositionSizingGovernor")?Math.Max(1,c.N("PositionSizeMultiplier")):1;
         double limitScale=c.B("ScaleGlobalDailyLimitsWithSize")?size:1;
         double[] flowPnl=realized.Select((v,i)=>v+(e.Position!=null&&e.Position.Plan.FlowIndex==i?e.OpenPnl:0)).ToArray();
         double global=flowPnl.Sum();
         if ((c.N("GlobalDailyLossLimit")>0 && global<=-c.N("GlobalDailyLossLimit")*limitScale) || (c.N("GlobalDailyProfitLimit")>0 && global>=c.N("GlobalDailyProfitLimit")*limitScale)) globalLocked=true;
-        for (int i=0;i<8;i++) if ((flows[i].Loss>0 && flowPnl[i]<=-flows[i].Loss)||(flows[i].Profit>0 && flowPnl[i]>=flows[i].Profit)) locked[i]=true;
+        for (int i=0;i<Names.Length;i++) if ((flows[i].Loss>0 && flowPnl[i]<=-flows[i].Loss)||(flows[i].Profit>0 && flowPnl[i]>=flows[i].Profit)) locked[i]=true;
         bool flatten=c.B("EnableFlattenAll") && M.HHMM(c.I("FlattenAllTime"))<1020 && ct.Minute>=M.HHMM(c.I("FlattenAllTime")) && ct.Minute<1020;
         bool ended=ct.Local>Filter(c.S("EndFilter"));
         if (e.Position!=null)
@@ -242,21 +242,21 @@ public sealed class MeeksEngine : IEngine
             if (flatten || globalLocked || locked[e.Position.Plan.FlowIndex] || ended || (actionable==e.Position.Plan.FlowIndex && delayed!=e.Position.Direction)) e.Position.ExitReason="MEEKS_SESSION_OR_SIGNAL_EXIT";
             return null;
         }
-        Flow active=delayed>0?long0:short0;
+        Flow active=delayed>0?longCandidate:shortCandidate;
         if (delayed==0 || active==null || e.Active || flatten || ended || globalLocked || locked[active.Index] || !flatArmed ||
             (delayed>0 && (!c.B("AllowLongs") || !longArmed)) || (delayed<0 && (!c.B("AllowShorts") || !shortArmed)) ||
             (!active.Same && delayed==previousDirection) || (active.Same && active.BlockProtective && protectiveBlock && delayed==previousDirection) ||
             index < lastExitIndex + exitMinimumBars || ct.Local<Filter(c.S("StartFilter")))
             return null;
-        FlowSide n=delayed>0?active.Long:active.Short;
-        Risk r=n.Risk;
-        double expected=r.MaxLoss*n.Quantity;
+        FlowSide side=delayed>0?active.Long:active.Short;
+        Risk r=side.Risk;
+        double expected=r.MaxLoss*side.Quantity;
         double flowAllowance=active.Loss>0?Math.Max(0,active.Loss+flowPnl[active.Index]):double.PositiveInfinity;
         double globalAllowance=c.N("GlobalDailyLossLimit")>0?Math.Max(0,c.N("GlobalDailyLossLimit")*limitScale+global):double.PositiveInfinity;
         if (expected>flowAllowance || expected>globalAllowance) return null;
-        if (c.B("UseBrokerMarginCheck") && e.Equity<n.Quantity*c.N("BrokerMarginPerContract")) return null;
+        if (c.B("UseBrokerMarginCheck") && e.Equity<side.Quantity*c.N("BrokerMarginPerContract")) return null;
         flatArmed=false;
-        return new Plan{Direction=delayed,Quantity=n.Quantity,Risk=r,FlowIndex=active.Index,MinimumBars=active.MinimumBars,
+        return new Plan{Direction=delayed,Quantity=side.Quantity,Risk=r,FlowIndex=active.Index,MinimumBars=active.MinimumBars,
             LimitPrice=c.S("EntryMode")=="Limit"?M.Round(latest.Close-delayed*c.N("LimitOffsetTicks")*e.Tick,e.Tick):double.NaN,
             Stop=latest.Close-delayed*r.MaxLoss/e.PointValue,Target=r.MaxWin>0?latest.Close+delayed*r.MaxWin/e.PointValue:double.NaN,
             EntryIndex=index,Reason=spec.Normalized};
