@@ -31,11 +31,11 @@ internal sealed class AtasBarHistory
 
         if (minutes == 0) return;
         interval = TimeSpan.FromMinutes(minutes);
-        var start2 = new DateTime(start.Ticks - start.Ticks % interval.Ticks, DateTimeKind.Utc);
-        Complete(start2);
-        if (end >= start2 + interval) return;
+        var bucketStart = new DateTime(start.Ticks - start.Ticks % interval.Ticks, DateTimeKind.Utc);
+        Complete(bucketStart);
+        if (end >= bucketStart + interval) return;
 
-        bucket ??= new() { Time = start2, Open = bar.Open, High = bar.High, Low = bar.Low };
+        bucket ??= new() { Time = bucketStart, Open = bar.Open, High = bar.High, Low = bar.Low };
         bucket.High = Math.Max(bucket.High, bar.High);
         bucket.Low = Math.Min(bucket.Low, bar.Low);
         bucket.Close = bar.Close;

@@ -13,7 +13,7 @@ public sealed class Plan {
     public double Stop, Target = double.NaN, LimitPrice = double.NaN, EntryAtr, EntryRiskUnit, Cross, Unit;
     public Risk? Risk;
     public string? Reason;
-    public Plan Copy() { var value = (Plan)MemberwiseClone(); return value; }
+    public Plan Copy() => (Plan)MemberwiseClone();
 }
 public sealed class TradePosition {
     public Plan? Plan;
@@ -57,11 +57,11 @@ public static class M {
     public static Indicators Ind(IList<Bar> bars, int rp = 14, int dp = 14, int ap = 14) {
         var r = new Indicators(); double up = 0, dn = 0; double tr = 0, plus = 0, minus = 0;
         for(var i=0;i<bars.Count;i++) {
-            var b=bars[i]; var p=bars[Math.Max(0,i-1)]; var true_=Math.Max(b.High-b.Low,Math.Max(Math.Abs(b.High-p.Close),Math.Abs(b.Low-p.Close)));
-            var n=Math.Min(i+1,ap); r.Atr.Add(i==0 ? true_ : ((n-1)*Last(r.Atr)+true_)/n);
+            var b=bars[i]; var p=bars[Math.Max(0,i-1)]; var trueRange=Math.Max(b.High-b.Low,Math.Max(Math.Abs(b.High-p.Close),Math.Abs(b.Low-p.Close)));
+            var n=Math.Min(i+1,ap); r.Atr.Add(i==0 ? trueRange : ((n-1)*Last(r.Atr)+trueRange)/n);
             var rn=Math.Min(Math.Max(i,1),rp); up=((rn-1)*up+Math.Max(b.Close-p.Close,0))/rn; dn=((rn-1)*dn+Math.Max(p.Close-b.Close,0))/rn; r.Rsi.Add(dn==0 ? up==0?50:100 : 100-100/(1+up/dn));
             var hm=b.High-p.High; var lm=p.Low-b.Low; var pdm=hm>lm&&hm>0?hm:0; var mdm=lm>hm&&lm>0?lm:0;
-            if(i<dp){tr+=true_;plus+=pdm;minus+=mdm;}else{tr=tr-tr/dp+true_;plus=plus-plus/dp+pdm;minus=minus-minus/dp+mdm;}
+            if(i<dp){tr+=trueRange;plus+=pdm;minus+=mdm;}else{tr=tr-tr/dp+trueRange;plus=plus-plus/dp+pdm;minus=minus-minus/dp+mdm;}
             var pdi=tr==0?0:100*plus/tr; var mdi=tr==0?0:100*minus/tr; r.Plus.Add(pdi); r.Minus.Add(mdi); var dx=pdi+mdi==0?0:100*Math.Abs(pdi-mdi)/(pdi+mdi); var dn2=Math.Min(i+1,dp); r.Adx.Add(i==0?50:((dn2-1)*Last(r.Adx)+dx)/dn2); r.Close.Add(b.Close);
         }
         r.Ema34=Ema(r.Close,34); r.Ema89=Ema(r.Close,89); r.Sma200=Mean(Tail(r.Close,200)); return r;
