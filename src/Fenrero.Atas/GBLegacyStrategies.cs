@@ -40,13 +40,13 @@ public abstract class GBLegacyStrategyBase : GBAtasStrategy
     protected override ZenvoTra.Settings ReadSettings() => new()
     {
         { "Profile", LegacyProfile },
-        { "OrderQuantity", (double)OrderQuantity },
+        { "OrderQuantity", OrderQuantity },
         { "EnableLongs", EnableLongs },
         { "EnableShorts", EnableShorts },
-        { "FastPeriod", (double)FastPeriod },
-        { "SlowPeriod", (double)SlowPeriod },
-        { "AtrPeriod", (double)AtrPeriod },
-        { "RsiPeriod", (double)RsiPeriod },
+        { "FastPeriod", FastPeriod },
+        { "SlowPeriod", SlowPeriod },
+        { "AtrPeriod", AtrPeriod },
+        { "RsiPeriod", RsiPeriod },
         { "BuyRsi", BuyRsi },
         { "SellRsi", SellRsi },
         { "EntryDeviationPercent", EntryDeviationPercent },
@@ -56,8 +56,8 @@ public abstract class GBLegacyStrategyBase : GBAtasStrategy
         { "EnableTrailing", EnableTrailing },
         { "TrailStartAtr", TrailStartAtr },
         { "TrailDistanceAtr", TrailDistanceAtr },
-        { "TenkanPeriod", (double)TenkanPeriod },
-        { "KijunPeriod", (double)KijunPeriod },
+        { "TenkanPeriod", TenkanPeriod },
+        { "KijunPeriod", KijunPeriod },
         { "LimitExpirationSeconds", LimitExpirationSeconds }
     };
 

@@ -56,12 +56,10 @@ public sealed class LegacyFenreroEngine : IEngine
     {
         var bars = e.Bars;
         var slow = Math.Max(5, c.I("SlowPeriod"));
-        var fast = Math.Max(2, Math.Min(c.I("FastPeriod"), slow - 1));
         if (e.Active || bars.Count < slow + 2 || lastSignalIndex == e.Offset + bars.Count - 1) return null;
 
         var bar = bars[^1];
         var previous = bars[^2];
-        _ = Ema(bars, fast);
         var slowAverage = Ema(bars, slow);
         var atr = Atr(bars, Math.Max(2, c.I("AtrPeriod")));
         if (!M.Finite(atr) || atr <= 0 || bar.Close <= 0) return null;
